@@ -40,6 +40,8 @@ public class WebSocketClient : MonoBehaviour
         int retries = 0;
         while (retries < maxRetries)
         {
+            // OnDestroy ran during an attempt or a delay: open no new socket.
+            if (_manuallyClosing) return;
             try
             {
                 await AttemptConnection();

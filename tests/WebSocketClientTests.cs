@@ -149,4 +149,16 @@ public class WebSocketClientTests
         string log = WaitForLog("❌ No se pudo conectar después de 5 intentos.", from, 40);
         Assert.Equal(5, log.Split('\n').Count(line => line.Contains(" fallido: ")));
     }
+
+    [Fact]
+    public void LinkDestroyedWhileRetryingOpensNoNewSocket()
+    {
+        int from = Log().Length;
+        string url = $"ws://127.0.0.1:{FreePort()}/";
+        GameObject link = Link(url);
+        WaitForLog("Intento 1 fallido", from, 10);
+        link.SendMessage("OnDestroy");
+        Thread.Sleep(3000);
+        Assert.Single(Log().Substring(from).Split('\n'), line => line.Contains(url));
+    }
 }
